@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
+using Facebook.Unity;
 
 /// <summary>
 /// Persistent singleton holding settings, the saved profile and match state across scenes.
@@ -72,6 +73,7 @@ public class GameData : MonoBehaviour {
         {
             DontDestroyOnLoad(gameObject);
             instance = this;
+            FB.Init(InitCallback, OnHideUnity);
         }
         else if (instance != this)
         {
@@ -124,7 +126,15 @@ public class GameData : MonoBehaviour {
 
     public void FBLogin()
     {
-        
+        FB.LogInWithReadPermissions(new List<string>() { "public_profile" }, (ILoginResult result) =>
+        {
+            if (FB.IsLoggedIn)
+            {
+                isFBConnected = true;
+                FBFirstLogin = true;
+                CheckFBConnection();
+            }
+        });
     }
 
     void GetUserData()

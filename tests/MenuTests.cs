@@ -78,4 +78,19 @@ public class MenuTests
         Assert.Contains("> key Escape\nad show FULLPAGE on back\n> wait 1\n> key Escape\nquit", run.Output);
         Assert.DoesNotContain("> show", run.Output);
     }
+
+    [Fact]
+    public void ConnectingToFacebookPaysTheConnectBonusOnce()
+    {
+        var run = new Run("wait 2;click FreeCashButton;wait 1;click ConnectFB/Collect;wait 3;show;click CollectButton;wait 2;show;"
+            + "click FreeCashButton;wait 1;show;click FreeCashDialog(Clone)/Back;wait 1;click ProfileButton;wait 1;show");
+        Assert.Contains("> click ConnectFB/Collect\nfacebook login\nscene PreloaderScene", run.Output);
+        Assert.Contains("CollectDialog(Clone)/CollectPanel/CollectButton/Text: 10,000", run.Output);
+        Assert.Contains("Canvas/TopPanel/CashText: 30,000", run.Output);
+        Assert.Equal(30000, run.Profile.GetProperty("Cash").GetInt32());
+        Assert.Contains("FreeCashDialog(Clone)/DailyBonus/Collect", run.Output);
+        Assert.DoesNotContain("ConnectFB/Collect [button]", run.Output);
+        Assert.Contains("ProfileDialog(Clone)/UserRank", run.Output);
+        Assert.DoesNotContain("FBConnect", run.Output);
+    }
 }

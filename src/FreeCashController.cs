@@ -230,12 +230,12 @@ public class FreeCashController : MonoBehaviour
         if (DailytimeDiference < 24)
         {
             // Example: collected 20.5 hours ago gives 3.5 hours left, shown as "3h 30 min.". With
-            // 1 hour or less left, ts.Hours is at most 1, so only minutes are shown.
+            // less than 1 hour left, only minutes are shown.
             TimeSpan ts = TimeSpan.FromHours(24 - DailytimeDiference);
             DailyBonus.Find("Collect").GetComponent<Button>().interactable = false;
             DailyBonus.Find("Collect").Find("Text").GetComponent<Text>().color = Color.gray;
             DailyBonus.Find("Collect").Find("Text").GetComponent<Text>().text =
-                String.Format(ts.Hours > 1 ? "{0}h {1} min." : "{1} min.", ts.Hours, ts.Minutes);
+                String.Format(ts.TotalHours >= 1 ? "{0}h {1} min." : "{1} min.", (int)ts.TotalHours, ts.Minutes);
         }
         else
         {

@@ -339,7 +339,7 @@ public class GameManager : MonoBehaviour
             ShowMessage("Gutter Ball", false);
             GameData.GetComponent<AudioManager>().HumanVoice(0);
         }
-        else if (score == 10)
+        else if (score == 10 && turnCount == 0)
         {
             // A strike uses both rolls of the frame, so a single-player game of 10 turns can end
             // after 5 strikes.

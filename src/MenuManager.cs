@@ -124,8 +124,8 @@ public class MenuManager : MonoBehaviour
             if (Index > 0) { Index--; } else { Index = OpenBalls.Length - 1; }
         }
 
-        // The choice is not saved here; it persists only when SaveUserData is called later.
         GameData.UserData.UserBall = int.Parse(OpenBalls[Index]);
+        GameData.SaveUserData();
         GuiBall.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", GameData.Balls[GameData.UserData.UserBall].Texture);
 
         Audio.PlaySoundEffect(AudioManager.SoundEffects.Click);
@@ -199,8 +199,9 @@ public class MenuManager : MonoBehaviour
             // clicked during the animation.
             CollectButton.GetComponent<Button>().onClick.AddListener(() =>
             {
-                // Repeated clicks within the 1.1 s delay each add the bonus again. FBFirstLogin is
-                // cleared here but saved only when the hide tween completes.
+                // The button is turned off so the bonus is paid once. FBFirstLogin is cleared here
+                // but saved only when the hide tween completes.
+                CollectButton.GetComponent<Button>().interactable = false;
                 GameData.UserData.Cash += GameData.FacebookConnectBonus;
                 CollectButton.parent.transform.Find("CashEffect").GetComponent<ParticleSystem>().Play();
                 AudioManager.instance.PlaySoundEffect(AudioManager.SoundEffects.Money);

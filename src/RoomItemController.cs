@@ -59,10 +59,8 @@ public class RoomItemController : MonoBehaviour
         // takes the red branch.
         if (GameData.ScenesList[SceneID].SceneEntryFee <= GameData.UserData.Cash)
         {
-            GameData.SelectedScene = GameData.ScenesList[SceneID].SceneId;
-            // Loads ScenesList[SceneId] rather than ScenesList[SceneID], so it opens this card's
-            // room only when each entry's SceneId equals its list position.
-            SceneManager.LoadScene(GameData.ScenesList[GameData.SelectedScene].SceneName);
+            GameData.SelectedScene = SceneID;
+            SceneManager.LoadScene(GameData.ScenesList[SceneID].SceneName);
         }
         else
         {

@@ -58,11 +58,10 @@ public class SettingsController : MonoBehaviour
 
     void FixedUpdate()
     {
-        //Back ESC animation
+        //Back ESC animation, the same path as the Back button
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            AudioManager.instance.PlaySoundEffect(AudioManager.SoundEffects.Dialog);
-            GetComponent<RectTransform>().DOAnchorPosX(Screen.width, 0.30f).OnComplete(() => { GameData.SaveSettings(); GameData.UpdateGui = true; Destroy(gameObject); });
+            transform.Find("Back").GetComponent<Button>().onClick.Invoke();
         }
     }
 }

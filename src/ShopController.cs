@@ -157,7 +157,7 @@ public class ShopController : MonoBehaviour
 
         GameData.UserData.Cash -= item.CashPrice;
 
-        transform.Find("Header").Find("TotalCash").Find("CashText").GetComponent<Text>().text = GameData.UserData.Cash.ToString("#,##");
+        transform.Find("Header").Find("TotalCash").Find("CashText").GetComponent<Text>().text = (GameData.UserData.Cash > 0 ? GameData.UserData.Cash.ToString("#,##") : "0");
 
         MessageBuyDialog.Find("BuyButton").GetComponent<Button>().onClick.RemoveAllListeners();
         // The price tag is hidden and the ball selected only after the dialog has shrunk;

@@ -31,6 +31,7 @@ public class LaneTests
     [InlineData(Strike, "STRIKE", "Pins10", "Turns: 8")]
     [InlineData("drag 360 200 330 700;wait 5;drag 360 200 360 700;", "SPARE", "Pins11", "Turns: 8")]
     [InlineData("drag 360 200 700 400;", "Gutter Ball", "Pins0", "Turns: 9")]
+    [InlineData("drag 360 200 700 400;wait 5;" + Strike, "SPARE", "Pins11", "Turns: 8")]
     [InlineData("wait 10;", "Gutter Ball", "Pins0", "Turns: 9")]
     public void PracticeRollsAreScoredByTheirRule(string rolls, string message, string voice, string turnsLeft)
     {

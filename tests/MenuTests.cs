@@ -35,6 +35,7 @@ public class MenuTests
         Assert.Contains("GuiBall [texture Ball2]", shows[3]);
         Assert.Contains("GuiBall [texture Ball0]", shows[4]);
         Assert.Contains("GuiBall [texture Ball2]", shows[5]);
+        Assert.Equal(2, run.Profile.GetProperty("UserBall").GetInt32());
     }
 
     [Fact]
@@ -71,6 +72,24 @@ public class MenuTests
         Assert.Equal(1, Count(run.Output, "ProfileDialog(Clone)/Back"));
     }
 
+    [Theory]
+    [InlineData(0, 1, "0%")]
+    [InlineData(1, 200, "0.5%")]
+    public void ProfileWinRateKeepsItsLeadingZero(int wins, int played, string rate)
+    {
+        var run = new Run("wait 2;click ProfileButton;wait 1;show", prefs: Run.Profiled(new { Winings = wins, Played = played }));
+        Assert.Contains(" | " + played + " | " + rate + " | ", run.Output);
+    }
+
+    [Fact]
+    public void SettingsClosedByTheBackKeyKeepTheMovedValues()
+    {
+        var run = new Run("wait 2;click SettingsButton;wait 1;slide MusicSlider 0.5;slide SoundSlider 0.25;toggle HumanVoice off;key Escape;wait 1");
+        Assert.Equal(0.5, run.Prefs.GetProperty("MusicVolume").GetDouble());
+        Assert.Equal(0.25, run.Prefs.GetProperty("SoundsVolume").GetDouble());
+        Assert.Equal(0, run.Prefs.GetProperty("HumanVoice").GetInt32());
+    }
+
     [Fact]
     public void BackKeyInTheMenuShowsALoadedAdThenQuits()
     {
@@ -82,7 +101,7 @@ public class MenuTests
     [Fact]
     public void ConnectingToFacebookPaysTheConnectBonusOnce()
     {
-        var run = new Run("wait 2;click FreeCashButton;wait 1;click ConnectFB/Collect;wait 3;show;click CollectButton;wait 2;show;"
+        var run = new Run("wait 2;click FreeCashButton;wait 1;click ConnectFB/Collect;wait 3;show;click CollectButton;click CollectButton;wait 2;show;"
             + "click FreeCashButton;wait 1;show;click FreeCashDialog(Clone)/Back;wait 1;click ProfileButton;wait 1;show");
         Assert.Contains("> click ConnectFB/Collect\nfacebook login\nscene PreloaderScene", run.Output);
         Assert.Contains("CollectDialog(Clone)/CollectPanel/CollectButton/Text: 10,000", run.Output);

@@ -12,12 +12,14 @@ public class ShopTests
         var run = new Run("wait 2;click FreeCashButton;wait 1;click DailyBonus/Collect;click Back;wait 1;show;click FreeCashButton;wait 1;show");
         Assert.Contains("Canvas/TopPanel/CashText: 21,000", run.Output);
         Assert.Contains("DailyBonus/Collect [button off]", run.Output);
+        Assert.Matches("DailyBonus/Collect/Text: (24h 0|23h 59) min\\.", run.Output);
         Assert.Equal(21000, run.Profile.GetProperty("Cash").GetInt32());
     }
 
     [Theory]
     [InlineData(25, "DailyBonus/Collect [button]", "")]
     [InlineData(20.5, "DailyBonus/Collect [button off]", "DailyBonus/Collect/Text: 3h (29|30) min\\.")]
+    [InlineData(22.5, "DailyBonus/Collect [button off]", "DailyBonus/Collect/Text: 1h (29|30) min\\.")]
     public void DailyBonusComesBackAfter24Hours(double hoursAgo, string button, string timeLeft)
     {
         var run = new Run("wait 2;click FreeCashButton;wait 1;show", prefs: Run.Profiled(new { DailyRewarded = HoursAgo(hoursAgo) }));
@@ -63,14 +65,15 @@ public class ShopTests
     [Theory]
     [InlineData(20000, 50, false)]
     [InlineData(10000, 150, false)]
-    [InlineData(20000, 100, true)]
+    [InlineData(15000, 100, true)]
     public void ShopBuysOnlyWhenCashAndPointsSuffice(int cash, int points, bool bought)
     {
-        var run = new Run("wait 2;click ShopButton;wait 1;show;click BallItem(Clone)#2;wait 1;click BuyButton;wait 1",
+        var run = new Run("wait 2;click ShopButton;wait 1;show;click BallItem(Clone)#2;wait 1;click BuyButton;wait 1;show",
             prefs: Run.Profiled(new { Cash = cash, Points = points }));
         Assert.Contains("BallItem(Clone)/Price/Text: " + (points < 100 ? "100" : "15,000"), run.Output);
         Assert.Equal(bought ? "0,2" : "0", run.Profile.GetProperty("OpenBalls").GetString());
         Assert.Equal(bought ? cash - 15000 : cash, run.Profile.GetProperty("Cash").GetInt32());
+        Assert.Contains("TotalCash/CashText: " + (bought ? "0" : cash.ToString("#,##")) + "\n", run.Output);
     }
 
     [Fact]

@@ -10,7 +10,7 @@ namespace StartApp
     {
         public enum AdMode { FULLPAGE, REWARDED_VIDEO }
         public enum BannerType { AUTOMATIC }
-        public enum BannerPosition { BOTTOM, TOP }
+        public enum BannerPosition { BOTTOM }
 
         public interface VideoListener
         {

@@ -1,7 +1,6 @@
 // Stand-in for Unity's value types and small static classes (UnityEngine), written for this
 // project: only what the game's scripts and the player call.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -28,15 +27,12 @@ namespace UnityEngine
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator *(float d, Vector3 a) { return a * d; }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-
-        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z); }
     }
 
     /// <summary>Kept as Euler angles; a new Quaternion is no rotation.</summary>
@@ -73,10 +69,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-
         public static float Abs(float f) { return Math.Abs(f); }
-        public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
     }
@@ -86,17 +79,14 @@ namespace UnityEngine
     {
         internal static System.Random generator = new System.Random();
 
-        public static float value { get { return (float)generator.NextDouble(); } }
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
-        public static float Range(float min, float max) { return min + (max - min) * value; }
+        public static float Range(float min, float max) { return min + (max - min) * (float)generator.NextDouble(); }
     }
 
     /// <summary>50 frames a second, one fixed step a frame.</summary>
     public static class Time
     {
         public static float timeScale = 1;
-        public static float time { get; internal set; }
-        public static float fixedDeltaTime { get { return 0.02f; } }
         public static float deltaTime { get { return 0.02f * timeScale; } }
     }
 

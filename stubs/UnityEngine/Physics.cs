@@ -81,18 +81,18 @@ namespace UnityEngine
         internal static void Step(float deltaTime)
         {
             List<Collider> colliders = Host.Walk().SelectMany(go => go.GetComponents<Collider>()).ToList();
-            List<SphereCollider> bodies = colliders.OfType<SphereCollider>().Where(c => !c.isTrigger && c.GetComponent<Rigidbody>() != null).ToList();
+            var bodies = colliders.OfType<SphereCollider>().Where(c => !c.isTrigger)
+                .Select(c => (collider: c, body: c.GetComponent<Rigidbody>())).Where(b => b.body != null).ToList();
             float h = deltaTime / Substeps;
             for (int s = 0; s < Substeps; s++)
             {
-                foreach (SphereCollider b in bodies)
+                foreach (var b in bodies)
                 {
-                    Rigidbody rb = b.GetComponent<Rigidbody>();
-                    if (!rb.isKinematic) { b.transform.position = b.transform.position + rb.velocity * h; }
+                    if (!b.body.isKinematic) { b.collider.transform.position = b.collider.transform.position + b.body.velocity * h; }
                 }
                 for (int i = 0; i < bodies.Count; i++)
                 {
-                    for (int j = i + 1; j < bodies.Count; j++) { Collide(bodies[i], bodies[j]); }
+                    for (int j = i + 1; j < bodies.Count; j++) { Collide(bodies[i].collider, bodies[i].body, bodies[j].collider, bodies[j].body); }
                 }
             }
             foreach (Collider trigger in colliders.Where(c => c.isTrigger))
@@ -108,9 +108,8 @@ namespace UnityEngine
         }
 
         /// <summary>Two touching spheres that close in exchange momentum along the contact normal, by mass.</summary>
-        static void Collide(SphereCollider a, SphereCollider b)
+        static void Collide(SphereCollider a, Rigidbody ra, SphereCollider b, Rigidbody rb)
         {
-            Rigidbody ra = a.GetComponent<Rigidbody>(), rb = b.GetComponent<Rigidbody>();
             Vector3 d = b.transform.position - a.transform.position;
             float dist = d.magnitude;
             if (ra.isKinematic || rb.isKinematic || dist > a.radius + b.radius || dist < 1e-5f) { return; }

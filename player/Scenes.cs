@@ -163,7 +163,7 @@ static class Scenes
     {
         RectTransform item = Ui(name, parent);
         Add<Text>("Reward", Ui("ItemIcon", item));
-        Add<Text>("Text", Add<Button>("Collect", item).transform);
+        Add<Text>("Text", Add<Button>("Collect", item).transform).text = "Collect";
         return item;
     }
 
@@ -394,6 +394,7 @@ static class Scenes
         result.RivalName = Add<Text>("RivalName", rival);
         result.RivalScore = Add<Text>("RivalScore", rival);
         result.WinnerText = Add<Text>("WinnerText", canvas);
+        result.WinnerText.text = "WINNER";
 
         RectTransform awards = Ui("AwardsPanel", canvas);
         result.Awards = Add<Text>("Awards", awards);

@@ -4,10 +4,12 @@ using UnityEngine.SceneManagement;
 using DG.Tweening;
 using System;
 using System.Globalization;
+using System.Linq;
+using Facebook.Unity;
 
 /// <summary>
 /// Free-cash dialog: slides in from the right, shows the bonus amounts, and pays out the daily,
-/// connect and reward-video bonuses, with reward videos capped per 24 hours.
+/// connect, share, invite and reward-video bonuses, with reward videos capped per 24 hours.
 /// </summary>
 public class FreeCashController : MonoBehaviour
 {
@@ -96,6 +98,16 @@ public class FreeCashController : MonoBehaviour
 
     public void InviteAFriendBonus()
     {
+        FB.AppRequest("Come and bowl with me!", callback: (IAppRequestResult result) =>
+        {
+            if (result.Cancelled || !String.IsNullOrEmpty(result.Error)) return;
+            GameData.UserData.Cash += GameData.InviteBonusPerFriend * result.To.Count();
+            InviteFB.Find("Collect").GetComponent<Button>().interactable = false;
+            MoneyEffect.GetComponent<ParticleSystem>().Play();
+            AudioManager.instance.PlaySoundEffect(AudioManager.SoundEffects.Money);
+
+            GameData.SaveUserData();
+        });
     }
 
     public void CollectDailyBonus()
@@ -214,6 +226,16 @@ public class FreeCashController : MonoBehaviour
 
     public void CollectShareBonus()
     {
+        FB.ShareLink(new Uri(GameData.ShareLink), callback: (IShareResult result) =>
+        {
+            if (result.Cancelled || !String.IsNullOrEmpty(result.Error)) return;
+            GameData.UserData.Cash += GameData.FacebookShareBonus;
+            ShareFB.Find("Collect").GetComponent<Button>().interactable = false;
+            MoneyEffect.GetComponent<ParticleSystem>().Play();
+            AudioManager.instance.PlaySoundEffect(AudioManager.SoundEffects.Money);
+
+            GameData.SaveUserData();
+        });
     }
 
     private void CheckDailyTimer()

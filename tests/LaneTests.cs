@@ -84,6 +84,7 @@ public class LaneTests
         var run = new Run(OneToOne + rolls + "wait 5;show;click " + button + ";wait 1", seed);
         Assert.Contains("scene GameOverScene", run.Output);
         Assert.Contains("Canvas/AwardsPanel/Buttons/" + button + " [button]", run.Output);
+        Assert.Contains("Canvas/WinnerText: WINNER", run.Output);
         Assert.Contains("log Game Over Ads here\nad show REWARDED_VIDEO", run.Output);
         Assert.Equal(cash, run.Profile.GetProperty("Cash").GetInt32());
         Assert.Equal(points, run.Profile.GetProperty("Points").GetInt32());

@@ -37,6 +37,17 @@ public class ShopTests
         Assert.Equal(2, run.Prefs.GetProperty("videoCount").GetInt32());
     }
 
+    [Fact]
+    public void ShareAndInviteOnFacebookPayOnce()
+    {
+        var run = new Run("wait 2;click FreeCashButton;wait 1;click ShareFB/Collect;wait 1;show;click InviteFB/Collect;wait 1;click Back;wait 1;show");
+        Assert.Contains("facebook share https://example.com/share", run.Output);
+        Assert.Contains("ShareFB/Collect [button off]", run.Output);
+        Assert.Contains("facebook invite", run.Output);
+        Assert.Contains("Canvas/TopPanel/CashText: 21,050", run.Output);
+        Assert.Equal(21050, run.Profile.GetProperty("Cash").GetInt32());
+    }
+
     [Theory]
     [InlineData(10, 100, true)]
     [InlineData(11, 100, false)]

@@ -104,7 +104,7 @@ static class Program
         int index = 0, hash = name.IndexOf('#');
         if (hash >= 0) { index = int.Parse(name.Substring(hash + 1)); name = name.Substring(0, hash); }
         List<T> found = Host.Walk()
-            .Where(go => go.name == name || Host.PathOf(go).EndsWith("/" + name))
+            .Where(go => Host.Named(go, name))
             .Select(go => go.GetComponent<T>()).Where(c => c != null).ToList();
         if (index < found.Count) { return found[index]; }
         Host.Out("nothing to tap at " + name);

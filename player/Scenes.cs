@@ -20,12 +20,7 @@ static class Scenes
 
     static RectTransform Ui(string name, Transform parent)
     {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        if (parent != null)
-        {
-            go.transform.SetParent(parent);
-        }
-        return (RectTransform)go.transform;
+        return (RectTransform)Thing(name, parent, Vector3.zero, typeof(RectTransform)).transform;
     }
 
     static T Add<T>(string name, Transform parent) where T : Component

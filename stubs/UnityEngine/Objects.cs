@@ -89,7 +89,7 @@ namespace UnityEngine
         /// <summary>Finds an active object by name, or by a path's last names ("a/b").</summary>
         public static GameObject Find(string name)
         {
-            return Host.Walk().FirstOrDefault(go => go.name == name || Host.PathOf(go).EndsWith("/" + name));
+            return Host.Walk().FirstOrDefault(go => Host.Named(go, name));
         }
     }
 

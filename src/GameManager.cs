@@ -141,6 +141,7 @@ public class GameManager : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             firstPoint = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            clickTimer = 0f;
         }
 
         if (Input.GetMouseButton(0))
@@ -313,8 +314,8 @@ public class GameManager : MonoBehaviour
     }//EndOf ResetPlayer
 
     /// <summary>
-    /// Counts down from 10 to 0 over about 11 seconds, then scores the turn as if the ball had been
-    /// rolled.
+    /// Counts down from 10 to 0 over about 11 seconds, held while the game is paused, then scores
+    /// the turn as if the ball had been rolled.
     /// </summary>
     IEnumerator StartTimer()
     {
@@ -323,8 +324,11 @@ public class GameManager : MonoBehaviour
         {
             TimerText.text = timeLeft.ToString();
             yield return new WaitForSeconds(1.0f);
+            while (isPaused) { yield return null; }
             timeLeft--;
         }
+        // isShoot locks swipes until the pin setter is back up, as after a roll.
+        isShoot = true;
         StartCoroutine("CheckPins");
         StopCoroutine("StartTimer");
     } // EndOf StartTimer 
@@ -500,8 +504,8 @@ public class GameManager : MonoBehaviour
             }
             );
 
-        // A new listener is added every time the pause dialog opens, so repeated pauses stack
-        // duplicate handlers on both buttons.
+        // Listeners from an earlier pause are removed, so one click runs its action once.
+        PausePanel.Find("PauseDialog").transform.Find("LeaveBtn").GetComponent<Button>().onClick.RemoveAllListeners();
         PausePanel.Find("PauseDialog").transform.Find("LeaveBtn").GetComponent<Button>().onClick.AddListener(
             () =>
             {
@@ -527,6 +531,7 @@ public class GameManager : MonoBehaviour
             }
             );
 
+        PausePanel.Find("PauseDialog").transform.Find("ContinueBtn").GetComponent<Button>().onClick.RemoveAllListeners();
         PausePanel.Find("PauseDialog").transform.Find("ContinueBtn").GetComponent<Button>().onClick.AddListener(
             () =>
             {
@@ -568,6 +573,7 @@ public class GameManager : MonoBehaviour
     {
         float rndTime = Random.Range(1.5f, 3.5f);
         yield return new WaitForSeconds(rndTime);
+        while (isPaused) { yield return null; }
         // The computer aims at the x of the nearest active pin; if none is active within 100 units
         // it aims at the centre.
         float minDist = 100.0f;

@@ -32,7 +32,7 @@ public class LaneTests
     [InlineData("drag 360 200 330 700;wait 5;drag 360 200 360 700;", "SPARE", "Pins11", "Turns: 8")]
     [InlineData("drag 360 200 700 400;", "Gutter Ball", "Pins0", "Turns: 9")]
     [InlineData("drag 360 200 700 400;wait 5;" + Strike, "SPARE", "Pins11", "Turns: 8")]
-    [InlineData("wait 10;", "Gutter Ball", "Pins0", "Turns: 9")]
+    [InlineData("wait 11.5;drag 360 200 360 700;", "Gutter Ball", "Pins0", "Turns: 9")]
     public void PracticeRollsAreScoredByTheirRule(string rolls, string message, string voice, string turnsLeft)
     {
         var run = new Run(Practice + rolls + "wait 5;show");
@@ -99,8 +99,10 @@ public class LaneTests
     [InlineData(OneToOne, "GameOverScene")]
     public void PauseShowsAVideoAdAndLeaves(string start, string left)
     {
-        var run = new Run(start + "click PauseButton;wait 1;show;click ContinueBtn;wait 1;show;click PauseButton;wait 1;click LeaveBtn;wait 1");
-        Assert.Contains("> click PauseButton\n> wait 1\nlog Game Pause Add here\nad show REWARDED_VIDEO", run.Output);
+        var run = new Run(start + "click PauseButton;wait 15;show;click ContinueBtn;wait 1;show;click PauseButton;wait 1;click LeaveBtn;wait 1");
+        Assert.Contains("> click PauseButton\n> wait 15\nlog Game Pause Add here\nad show REWARDED_VIDEO", run.Output);
+        // Neither the shot timer nor the computer rolls while the game is paused.
+        Assert.DoesNotContain("sound Pins", run.Output.Substring(0, run.Output.IndexOf("> click ContinueBtn")));
         Assert.Contains("Canvas/PausePanel/PauseDialog/LeaveBtn [button]", run.Output);
         string continued = run.Output.Substring(run.Output.IndexOf("> click ContinueBtn"));
         Assert.DoesNotContain("PausePanel", continued.Substring(0, continued.IndexOf("> click PauseButton")));

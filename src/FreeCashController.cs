@@ -73,7 +73,7 @@ public class FreeCashController : MonoBehaviour
         getVideoWatchedCount();
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {

@@ -204,12 +204,15 @@ public class GameData : MonoBehaviour {
         // sprite.
         if (www.error == null)
         {
-            Texture2D tex = new Texture2D(www.texture.width, www.texture.height, TextureFormat.DXT1, false);
+            Texture2D image = www.texture;
+            Texture2D tex = new Texture2D(image.width, image.height, TextureFormat.DXT1, false);
 
             www.LoadImageIntoTexture(tex);
+            Destroy(image);
 
             result(Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(.5f, .5f)));
         }
+        www.Dispose();
     }
 
     /// <summary>

@@ -133,7 +133,7 @@ public class GameOverController : MonoBehaviour
     {
         float time = 2.5F;
         // Counts the shown prize down from its full value over about 2.5 s. Each frame removes
-        // value/(time*8), so the step grows sharply as time nears zero.
+        // value/(time*8), and the whole rest once time*8 is 1 or less, so it ends at 0.
         float maxCash = GameData.ScenesList[GameData.SelectedScene].SceneCashPrize;
         float maxPoints = GameData.ScenesList[GameData.SelectedScene].ScenePointsPrize;
         
@@ -141,10 +141,8 @@ public class GameOverController : MonoBehaviour
         while (time > 0)
         {
             time -= Time.deltaTime;
-            // time can reach zero or below just after the decrement. Division then gives infinity
-            // or a sign flip, so the last displayed value may not be 0.
-            maxCash -= maxCash / (time * 8);
-            maxPoints -= maxPoints / (time * 8);
+            maxCash -= maxCash / Mathf.Max(time * 8, 1);
+            maxPoints -= maxPoints / Mathf.Max(time * 8, 1);
 
             if (GameData.GameMode == GameData.GameModes.VSCPU)
             {

@@ -68,6 +68,7 @@ public class RoomItemController : MonoBehaviour
             transform.Find("Fees").GetComponent<Image>().color = Color.red;
 
             //Loop a tween and reset fee color at the end
+            transform.Find("Fees").Find("FeeText").localScale = Vector3.one;
             transform.Find("Fees").Find("FeeText").transform.DOScale(1.10f, 0.075f).SetLoops(6, LoopType.Yoyo).OnComplete(() => { transform.Find("Fees").GetComponent<Image>().color = new Color(0,0,0,0.40f);  RoomsManager.instance.ShakeFreeCashButton(); });
             
         }

@@ -63,6 +63,7 @@ public class RoomsManager : MonoBehaviour
     {
         // GetComponentInParent checks the object itself first, so this scales the button's own
         // Transform, and six yoyo loops leave it at its original scale.
+        FreeCash.GetComponentInParent<Transform>().localScale = Vector3.one;
         FreeCash.GetComponentInParent<Transform>().DOScale(1.075f, 0.075f).SetLoops(6, LoopType.Yoyo);
     }
 

@@ -56,7 +56,7 @@ public class SettingsController : MonoBehaviour
         AudioManager.instance.EffectSource.volume = SoundSlider.value;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         //Back ESC animation, the same path as the Back button
         if (Input.GetKeyDown(KeyCode.Escape))

@@ -170,7 +170,7 @@ public class ShopController : MonoBehaviour
         });
     }
 
-    void FixedUpdate()
+    void Update()
     {
         // Escape takes the same exit path as the Back button.
         if (Input.GetKeyDown(KeyCode.Escape))

@@ -224,6 +224,7 @@ namespace UnityEngine
         public string error { get { return done ? "no network in this stand-in" : null; } }
         public Texture2D texture { get { return null; } }
         public void LoadImageIntoTexture(Texture2D tex) { }
+        public void Dispose() { }
 
         internal override bool KeepWaiting(float deltaTime) { bool wait = !done; done = true; return wait; }
     }

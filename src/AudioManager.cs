@@ -136,7 +136,7 @@ public class AudioManager : MonoBehaviour
 
         HumanSource.Stop();
         // HumanVoice is an int setting, so the voice is either silent at 0 or full volume at 1.
-        HumanSource.volume = (float)GameData.instance.HumanVoice;
+        HumanSource.volume = GameData.instance.HumanVoice;
 
         if(score <= 10)
         {

@@ -42,8 +42,8 @@ public class GameOverController : MonoBehaviour
         RivalPhoto.sprite = GameData.RivalPhoto;
         UserPhoto.sprite = GameData.PlayerPhoto;
 
-        PlayerName.GetComponent<Text>().text = GameData.UserData.UserName;
-        RivalName.GetComponent<Text>().text = GameData.RivalName;
+        PlayerName.text = GameData.UserData.UserName;
+        RivalName.text = GameData.RivalName;
 
         PlayerScore.text = GameData.PlayerScore.ToString();
         RivalScore.text = GameData.RivalScore.ToString();
@@ -86,12 +86,12 @@ public class GameOverController : MonoBehaviour
 
         if (GameData.GameMode == GameData.GameModes.VSCPU)
         {
-            Awards.GetComponent<Text>().text = GameData.ScenesList[GameData.SelectedScene].SceneCashPrize.ToString() + "\n\r" + GameData.ScenesList[GameData.SelectedScene].ScenePointsPrize.ToString();
+            Awards.text = GameData.ScenesList[GameData.SelectedScene].SceneCashPrize.ToString() + "\n\r" + GameData.ScenesList[GameData.SelectedScene].ScenePointsPrize.ToString();
         } else
         {
             // Outside VSCPU, points are always shown as 0 but the cash prize is still shown, even
             // though none was paid.
-            Awards.GetComponent<Text>().text = GameData.ScenesList[GameData.SelectedScene].SceneCashPrize.ToString() + "\n\r 0";
+            Awards.text = GameData.ScenesList[GameData.SelectedScene].SceneCashPrize.ToString() + "\n\r 0";
         }
 
         // Panels start off-screen left, right and below, then tween in over 0.3 s.
@@ -146,11 +146,11 @@ public class GameOverController : MonoBehaviour
 
             if (GameData.GameMode == GameData.GameModes.VSCPU)
             {
-                Awards.GetComponent<Text>().text = Mathf.RoundToInt(maxCash).ToString() + "\n\r" + Mathf.RoundToInt(maxPoints).ToString();
+                Awards.text = Mathf.RoundToInt(maxCash).ToString() + "\n\r" + Mathf.RoundToInt(maxPoints).ToString();
             }
             else
             {
-                Awards.GetComponent<Text>().text = Mathf.RoundToInt(maxCash).ToString() + "\n\r0";
+                Awards.text = Mathf.RoundToInt(maxCash).ToString() + "\n\r0";
             }
             yield return null;
         }

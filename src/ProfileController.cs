@@ -47,7 +47,7 @@ public class ProfileController : MonoBehaviour
 
         //Set texts
         ProfileStats.text = GameData.UserData.Points + "\r\n\r\n"+ GameData.UserData.Cash + "\r\n\r\n" + GameData.UserData.Winings +"\r\n\r\n" +GameData.UserData.Played + "\r\n\r\n" + 
-            (GameData.UserData.Played > 0 ? ((float)GameData.UserData.Winings / (float)GameData.UserData.Played * 100.00f).ToString("0.##") : "0")+"%" + "\r\n\r\n"+ GameData.UserData.BestRecord;
+            (GameData.UserData.Played > 0 ? ((float)GameData.UserData.Winings / GameData.UserData.Played * 100.00f).ToString("0.##") : "0")+"%" + "\r\n\r\n"+ GameData.UserData.BestRecord;
         UserName.text = GameData.UserData.UserName;
         UserPhoto.sprite = GameData.PlayerPhoto;
 

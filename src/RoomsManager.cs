@@ -49,13 +49,13 @@ public class RoomsManager : MonoBehaviour
         FreeCash.onClick.AddListener(() =>
         {
             AudioManager.instance.PlaySoundEffect(AudioManager.SoundEffects.Click);
-            GameObject dialog = Instantiate(FreeCashPrefab, Canvas, false);
+            Instantiate(FreeCashPrefab, Canvas, false);
         });
 
         Balls.onClick.AddListener(() =>
         {
             AudioManager.instance.PlaySoundEffect(AudioManager.SoundEffects.Click);
-            GameObject dialog = Instantiate(ShopPrefab, Canvas, false);
+            Instantiate(ShopPrefab, Canvas, false);
         });
     }
 

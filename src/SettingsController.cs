@@ -30,7 +30,7 @@ public class SettingsController : MonoBehaviour
         //Set values
         MusicSlider.value = GameData.Music;
         SoundSlider.value = GameData.Sounds;
-        HumanVoice.isOn = GameData.HumanVoice == 1 ? true : false;
+        HumanVoice.isOn = GameData.HumanVoice == 1;
 
         //Slide in menu and add BACK listener
         GetComponent<RectTransform>().DOAnchorPosX(0, 0.15f);

@@ -45,7 +45,7 @@ public class BallController : MonoBehaviour{
                 newPosition.z = transform.position.z;
                 newPosition.y = transform.position.y;
                 transform.position = newPosition;
-                // Resets the GameManager idle timer while the player is positioning the ball.
+                // Resets the GameManager hold timer while the player is positioning the ball.
                 this.GameManager.clickTimer = 0;
             }
 

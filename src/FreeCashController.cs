@@ -24,7 +24,7 @@ public class FreeCashController : MonoBehaviour
     
     public GameObject MoneyEffect;
 
-    private double DailytimeDiference;
+    private double DailyTimeDifference;
     private int maxAds = 10;
     private int adsWatchedCount = 1;
 
@@ -245,15 +245,15 @@ public class FreeCashController : MonoBehaviour
 
         // ParseExact throws if DailyRewarded is empty or in another format, which would stop Start
         // before the Back button is wired.
-        DailytimeDiference = DateTime.ParseExact(currentTime, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)
+        DailyTimeDifference = DateTime.ParseExact(currentTime, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)
         .Subtract(DateTime.ParseExact(dailyBonusTime, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture))
         .TotalHours;
 
-        if (DailytimeDiference < 24)
+        if (DailyTimeDifference < 24)
         {
             // Example: collected 20.5 hours ago gives 3.5 hours left, shown as "3h 30 min.". With
             // less than 1 hour left, only minutes are shown.
-            TimeSpan ts = TimeSpan.FromHours(24 - DailytimeDiference);
+            TimeSpan ts = TimeSpan.FromHours(24 - DailyTimeDifference);
             DailyBonus.Find("Collect").GetComponent<Button>().interactable = false;
             DailyBonus.Find("Collect").Find("Text").GetComponent<Text>().color = Color.gray;
             DailyBonus.Find("Collect").Find("Text").GetComponent<Text>().text =

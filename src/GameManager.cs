@@ -382,11 +382,11 @@ public class GameManager : MonoBehaviour
         TurnsLeftText.text = "Turns: " + (sceneTurns - totalTurns);
     }//EndOf AddScore
 
-    void ShowMessage(string message, bool pinImge)
+    void ShowMessage(string message, bool pinImage)
     {
         GuiMessage.text = message;
         GuiMessage.transform.gameObject.SetActive(true);
-        GuiMessage.transform.GetChild(0).gameObject.SetActive(pinImge);
+        GuiMessage.transform.GetChild(0).gameObject.SetActive(pinImage);
 
         // The next turn's timer and turn banner start only after this message has scaled in and
         // out, about 0.85 s.
@@ -595,11 +595,11 @@ public class GameManager : MonoBehaviour
                 // Heavier balls get a narrower random sideways spread: mass 5 allows 0.02, mass 10
                 // allows 0.01.
                 float rndRight = 0.1f / Mathf.Clamp(rigidBody.mass, 5f, 10f);
-                Vector3 tmpVector = new Vector3(Random.Range(-rndRight, rndRight), 0, 1);
+                Vector3 shotDirection = new Vector3(Random.Range(-rndRight, rndRight), 0, 1);
                 rigidBody.isKinematic = false;
                 // The computer roll speed varies between 8 and 11 along a mostly forward
                 // direction.
-                rigidBody.AddForce(Random.Range(8.0f, 11.0f) * tmpVector, ForceMode.VelocityChange);
+                rigidBody.AddForce(Random.Range(8.0f, 11.0f) * shotDirection, ForceMode.VelocityChange);
                 rigidBody.maxAngularVelocity = 24;
                 isShoot = true;
                 MovingCamera(true, 1);

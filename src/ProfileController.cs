@@ -4,7 +4,7 @@
  * stats block ends with the win rate, Winings over Played as a percent: 3 wins in 4 games shows
  * 75%, and 0 games played shows 0 without dividing. Start parks the panel one screen width to the
  * right and tweens it in. Back and Escape both tween it out, raise GameData.UpdateGui so
- * RoomsManager refreshes its totals, and destroy the panel.
+ * MenuManager refreshes its totals, and destroy the panel.
  */
 using UnityEngine;
 using UnityEngine.UI;
